@@ -966,7 +966,7 @@ namespace MyStopWatch
         {
             try
             {
-                TextReader tr = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\extra.ini");
+                TextReader tr = new StreamReader(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "extra.ini"));
                 string temp = tr.ReadLine();
                 while (temp != null)
                 {
@@ -978,7 +978,7 @@ namespace MyStopWatch
                         case "vibration":
                             // Convert.ToByte accepts only 0 to 255; anything else throws into the
                             // catch.
-                            Vibrazione.TempoVibrazione = Convert.ToByte(col[1]);
+                            Vibrate.TempoVibrazione = Convert.ToByte(col[1]);
                             break;
                         case "animationX":
                             // Timer.Interval must be at least 1, or it throws into the catch.
@@ -994,7 +994,7 @@ namespace MyStopWatch
             }
             catch
             {
-                Vibrazione.TempoVibrazione = 30;
+                Vibrate.TempoVibrazione = 30;
                 this.T_ScorrimentoY.Interval = 30;
                 this.T_ScorrimentoX.Interval = 30;
             }
@@ -1039,7 +1039,7 @@ namespace MyStopWatch
         {
             try
             {
-                FileStream fs = File.Create(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\settings.dat");
+                FileStream fs = File.Create(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "settings.dat"));
                 BinaryWriter bw = new BinaryWriter(fs);
 
                 // Scrivo I Tempi
@@ -1087,7 +1087,7 @@ namespace MyStopWatch
         {
             try
             {
-                FileStream fs = File.OpenRead(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\settings.dat");
+                FileStream fs = File.OpenRead(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "settings.dat"));
                 BinaryReader br = new BinaryReader(fs);
 
                 // Leggo I Tempi
@@ -1207,7 +1207,7 @@ namespace MyStopWatch
 
             // Skin files live in a Skin folder next to the executable. Colours come from
             // color.ini, and images come from a subfolder chosen by DPI.
-            string TempPercorso = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Skin\\";
+            string TempPercorso = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Skin") + Path.DirectorySeparatorChar;
 
             // Carico I Colori
 
@@ -1266,11 +1266,11 @@ namespace MyStopWatch
             if (this.CurrentAutoScaleDimensions.Height == 192)
             {
                 // 192 DPI uses the Hi images; every other DPI uses Low.
-                TempPercorso += "Hi\\";
+                TempPercorso += "Hi" + Path.DirectorySeparatorChar;
             }
             else
             {
-                TempPercorso += "Low\\";
+                TempPercorso += "Low" + Path.DirectorySeparatorChar;
             }
 
             // Se La Cartella Esiste
@@ -1409,7 +1409,7 @@ namespace MyStopWatch
             try
             {
                 // Alarm names are the .wav file names in Alarms, without extension.
-                string[] a = Directory.GetFiles(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Alarms", "*.wav");
+                string[] a = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Alarms"), "*.wav");
 
                 // Elenco Degli Allarmi
                 this.ElencoAllarmiDisponibili = new string[a.Length + 1];
@@ -1433,7 +1433,7 @@ namespace MyStopWatch
             {
                 // The language list is the .lng file names without extension, in the order
                 // Directory.GetFiles returns them.
-                this.ElencoLingueDisponibili = Directory.GetFiles(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Lang", "*.lng");
+                this.ElencoLingueDisponibili = Directory.GetFiles(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Lang"), "*.lng");
 
                 for (int i = 0; i < this.ElencoLingueDisponibili.Length; i++)
                 {
@@ -1454,7 +1454,7 @@ namespace MyStopWatch
         /// </summary>
         public void CaricaLingua(byte l)    // Lingue Disp - I = Lingua Da Caricare
         {
-            StreamReader sr = new StreamReader(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Lang\\" + this.ElencoLingueDisponibili[l] + ".lng");
+            StreamReader sr = new StreamReader(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Lang", this.ElencoLingueDisponibili[l] + ".lng"));
 
             string temp = sr.ReadLine();
 
@@ -1753,7 +1753,7 @@ namespace MyStopWatch
                 }
             }
 
-            Vibrazione.PlaySync(this.VibrazioneSuPressione);
+            Vibrate.PlaySync(this.VibrazioneSuPressione);
         }
 
         private void pulsante1_MouseUp(object sender, MouseEventArgs e)
@@ -1769,7 +1769,7 @@ namespace MyStopWatch
 
         private void pulsantetimer1_MouseDown(object sender, MouseEventArgs e)
         {
-            Vibrazione.PlaySync(this.VibrazioneSuPressione);
+            Vibrate.PlaySync(this.VibrazioneSuPressione);
         }
 
         private void pulsantetimer1_MouseUp(object sender, MouseEventArgs e)
@@ -1841,7 +1841,7 @@ namespace MyStopWatch
                                 waveOutSetVolume(IntPtr.Zero, -1);
 
                                 // Carica Il File Audio E Riproducilo In Loop
-                                PlaySound(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\Alarms\\" + this.ElencoAllarmiDisponibili[this.allarmeSelezionato] + ".wav", IntPtr.Zero, (0x00020001 | 0x00000008));
+                                PlaySound(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Alarms", this.ElencoAllarmiDisponibili[this.allarmeSelezionato] + ".wav"), IntPtr.Zero, (0x00020001 | 0x00000008));
 
                             }
                         }
@@ -1925,7 +1925,7 @@ namespace MyStopWatch
         #region Altro
         private void BarraInf_MouseDown(object sender, MouseEventArgs e)
         {
-            Vibrazione.PlaySync(this.VibrazioneSuPressione);
+            Vibrate.PlaySync(this.VibrazioneSuPressione);
         }
 
         private void ScriviSullaTopBar(object sender, PaintEventArgs e)
@@ -2233,7 +2233,7 @@ namespace MyStopWatch
                 ((PictureBox)sender).Invalidate();
 
                 // Vibrazione E Calcolati Il Tempo Di Inizio
-                Vibrazione.PlaySync(this.VibrazioneSuPressione);
+                Vibrate.PlaySync(this.VibrazioneSuPressione);
                 // Resets the countdown reference, so the first tick after this tap measures from
                 // now.
                 this.TempoDiInizio2 = Environment.TickCount;
@@ -2260,7 +2260,7 @@ namespace MyStopWatch
                 this.topBar.Invalidate();
                 ((PictureBox)sender).Invalidate();
 
-                Vibrazione.PlaySync(this.VibrazioneSuPressione);
+                Vibrate.PlaySync(this.VibrazioneSuPressione);
             }
         }
         #endregion

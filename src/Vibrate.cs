@@ -40,6 +40,22 @@ namespace MyStopWatch
         }
 
         /// <summary>
+        /// Length in ms of the vibration on a press. extra.ini can change it.
+        /// </summary>
+        public static byte TempoVibrazione = 30;
+
+        /// <summary>
+        /// One vibration of TempoVibrazione ms when vibra is true; nothing otherwise.
+        /// </summary>
+        public static void PlaySync(bool vibra)
+        {
+            if (vibra)
+            {
+                PlaySync(TempoVibrazione);
+            }
+        }
+
+        /// <summary>
         /// Even-indexed durations turn the motor on and odd ones turn it off. For example,
         /// {100,50,100} means on, off, on. The call blocks the calling thread for the sum of all
         /// durations.
