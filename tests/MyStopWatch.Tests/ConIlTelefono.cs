@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -99,7 +100,7 @@ namespace MyStopWatch.Tests
 
         private void RispondiAiDialoghi(object sender, EventArgs e)
         {
-            foreach (Form finestra in new List<Form>(EnumeraForm()))
+            foreach (Form finestra in Application.OpenForms.Cast<Form>().ToList())
             {
                 Type tipo = finestra.GetType();
                 if (tipo.Name == "MessageBoxForm")
@@ -113,14 +114,6 @@ namespace MyStopWatch.Tests
                     ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", Privato).GetValue(dialogo)).Text = FileDaSalvare;
                     ((Button)typeof(FileDialog).GetField("openSaveButton", Privato).GetValue(dialogo)).PerformClick();
                 }
-            }
-        }
-
-        private static IEnumerable<Form> EnumeraForm()
-        {
-            foreach (Form finestra in Application.OpenForms)
-            {
-                yield return finestra;
             }
         }
 
