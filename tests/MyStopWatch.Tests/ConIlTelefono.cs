@@ -77,6 +77,19 @@ namespace MyStopWatch.Tests
             return (T)typeof(Form1).GetField(nome, Privato).GetValue(f);
         }
 
+        /// <summary>
+        /// Starts the stopwatch and takes two laps 200 ms apart; it stays running.
+        /// </summary>
+        protected static void AvviaEDueGiri(Form1 f)
+        {
+            PictureBox giro = Campo<PictureBox>(f, "pulsante2");
+            Premi(Campo<PictureBox>(f, "pulsante1"));
+            Aspetta(200);
+            Premi(giro);
+            Aspetta(200);
+            Premi(giro);
+        }
+
         protected static void Premi(Control c, int x = 10, int y = 10)
         {
             Chiama(c, "OnMouseDown", x, y);

@@ -48,11 +48,7 @@ namespace MyStopWatch.Tests
             Label tempo = Campo<Label>(f, "timerCronometro");
 
             // Somma dei tempi (il default): il totale
-            Premi(avvia);
-            Aspetta(200);
-            Premi(giro);
-            Aspetta(200);
-            Premi(giro);
+            AvviaEDueGiri(f);
             Premi(giro);
             Assert.Equal(2, f.ElencoGiri.Count);
             Assert.Equal(tempo.Text, f.ElencoGiri[1]);
@@ -61,11 +57,7 @@ namespace MyStopWatch.Tests
 
             // Senza somma: il tempo dall'ultimo giro
             Premi(Campo<PictureBoxEx>(f, "s3"));
-            Premi(avvia);
-            Aspetta(200);
-            Premi(giro);
-            Aspetta(200);
-            Premi(giro);
+            AvviaEDueGiri(f);
             Premi(giro);
             Assert.Equal(2, f.ElencoGiri.Count);
             Assert.Equal(TimeSpan.Parse(tempo.Text), TimeSpan.Parse(f.ElencoGiri[0]) + TimeSpan.Parse(f.ElencoGiri[1]));

@@ -69,14 +69,8 @@ namespace MyStopWatch.Tests
             Aspetta(200);
             Assert.Equal(new[] { "No laps to save" }, Messaggi);
 
-            PictureBox avvia = Campo<PictureBox>(f, "pulsante1");
-            PictureBox giro = Campo<PictureBox>(f, "pulsante2");
-            Premi(avvia);
-            Aspetta(200);
-            Premi(giro);
-            Aspetta(200);
-            Premi(giro);
-            Premi(avvia);
+            AvviaEDueGiri(f);
+            Premi(Campo<PictureBox>(f, "pulsante1"));
             FileDaSalvare = Path.Combine(Path.GetTempPath(), "giri.txt");
             File.Delete(FileDaSalvare);
             Premi(salva);
