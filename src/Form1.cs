@@ -218,8 +218,8 @@ namespace MyStopWatch
         private int TempoDiInizio;
 
         /// <summary>
-        /// TickCount of the last countdown tick or timer tap. TimerSec_Tick subtracts the time
-        /// since this value.
+        /// TickCount of the last countdown tick, or of the tap that started the stopped ticker.
+        /// TimerSec_Tick subtracts the time since this value.
         /// </summary>
         private int TempoDiInizio2;
 
@@ -964,9 +964,10 @@ namespace MyStopWatch
         /// </summary>
         private void CaricaGliExtra()
         {
+            TextReader tr = null;
             try
             {
-                TextReader tr = new StreamReader(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "extra.ini"));
+                tr = new StreamReader(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "extra.ini"));
                 string temp = tr.ReadLine();
                 while (temp != null)
                 {
@@ -994,6 +995,8 @@ namespace MyStopWatch
             }
             catch
             {
+                if (tr != null)
+                    tr.Close();
                 Vibrate.TempoVibrazione = 30;
                 this.T_ScorrimentoY.Interval = 30;
                 this.T_ScorrimentoX.Interval = 30;
@@ -1085,9 +1088,10 @@ namespace MyStopWatch
         /// </summary>
         private bool CaricaImpostazioni()
         {
+            FileStream fs = null;
             try
             {
-                FileStream fs = File.OpenRead(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "settings.dat"));
+                fs = File.OpenRead(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "settings.dat"));
                 BinaryReader br = new BinaryReader(fs);
 
                 // Leggo I Tempi
@@ -1140,6 +1144,8 @@ namespace MyStopWatch
             }
             catch
             {
+                if (fs != null)
+                    fs.Close();
                 return false;
             }
 
@@ -1528,7 +1534,9 @@ namespace MyStopWatch
 
         public void Start()
         {
-            // The current run is measured from here. Earlier runs are already in TempoPausa.
+            // The current run is measured from here and starts at zero. Earlier runs are already in
+            // TempoPausa.
+            this.TempoAttuale = TimeSpan.FromSeconds(0);
             this.TempoDiInizio = Environment.TickCount;
             this.Timer.Enabled = true;
         }
@@ -1702,8 +1710,9 @@ namespace MyStopWatch
                 // The title text depends on Pagina.
                 this.topBar.Invalidate();
 
-                // Nascondo I Pannelli
-                Tab3B.Top = Tab2B.Top = Screen.PrimaryScreen.Bounds.Height;
+                // Nascondo I Pannelli, fermando lo scorrimento dell'editor
+                Tab3B.Top = Tab2B.Top = this.PosizioneFinaleY = (short)Screen.PrimaryScreen.Bounds.Height;
+                this.T_ScorrimentoY.Enabled = false;
 
                 if (this.UsaAnimazioni == true)
                 {
@@ -1842,6 +1851,7 @@ namespace MyStopWatch
 
                                 // Carica Il File Audio E Riproducilo In Loop
                                 PlaySound(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Alarms", this.ElencoAllarmiDisponibili[this.allarmeSelezionato] + ".wav"), IntPtr.Zero, (0x00020001 | 0x00000008));
+                                this.StaSuonandoUnAllarme = true;
 
                             }
                         }
@@ -2225,18 +2235,21 @@ namespace MyStopWatch
                     {
                         this.Timers[this.TimerSelezionatoPerImpostazioni].TimerAttivo = true;
                         // Enabling the ticker is needed because TimerSec_Tick turns it off when
-                        // nothing runs.
+                        // nothing runs. A stopped ticker restarts its reference from now, so the
+                        // first tick measures from this tap; a running one keeps it, so the other
+                        // timers lose no time.
+                        if (this.TimerSec.Enabled == false)
+                        {
+                            this.TempoDiInizio2 = Environment.TickCount;
+                        }
                         this.TimerSec.Enabled = true;
                     }
                 }
 
                 ((PictureBox)sender).Invalidate();
 
-                // Vibrazione E Calcolati Il Tempo Di Inizio
+                // Vibrazione
                 Vibrate.PlaySync(this.VibrazioneSuPressione);
-                // Resets the countdown reference, so the first tick after this tap measures from
-                // now.
-                this.TempoDiInizio2 = Environment.TickCount;
             }
             else if (e.X > this.nt0.Width - this.nt0.Height && this.Timers[this.TimerSelezionatoPerImpostazioni].TimerAttivo == false && this.Timers[this.TimerSelezionatoPerImpostazioni].AllarmeAttivo == false)
             {

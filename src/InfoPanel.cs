@@ -12,6 +12,15 @@ namespace MyStopWatch
         byte Altezza;
         byte Padding;
         int x;
+        // Pens and fonts are made once for the panel, not on every paint.
+        Pen pennaGrigia = new Pen(Color.Gray);
+        Pen pennaChiara = new Pen(Color.Gainsboro);
+        Font fontVersione = new Font("Tahoma", 11, FontStyle.Italic);
+        Font fontData = new Font("Tahoma", 10, FontStyle.Italic);
+        Font fontInfo1 = new Font("Tahoma", 10, FontStyle.Bold);
+        Font fontInfo2 = new Font("Tahoma", 10, FontStyle.Regular);
+        Font fontInfo3 = new Font("Tahoma", 8, FontStyle.Bold);
+        Font fontInfo4 = new Font("Tahoma", 8, FontStyle.Regular);
 
         public void ImpostaImmagini(string dir)
         {
@@ -53,6 +62,11 @@ namespace MyStopWatch
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            // The previous buffer is released before a new one replaces it.
+            if (buffer != null)
+                buffer.Dispose();
+            if (bufferI != null)
+                bufferI.Dispose();
             bufferI = new Bitmap(Width, Height);
             buffer = Graphics.FromImage(bufferI);
         }
@@ -87,25 +101,20 @@ namespace MyStopWatch
                     Program.CentraStringa);
             // Two adjacent one-pixel lines, grey then light grey, form the separator under the
             // title.
-            buffer.DrawLine(new Pen(Color.Gray), Padding, Altezza + 1, Width - Padding*2, Altezza + 1);
-            buffer.DrawLine(new Pen(Color.Gainsboro), Padding, Altezza + 2, Width - Padding * 2, Altezza + 2);
+            buffer.DrawLine(pennaGrigia, Padding, Altezza + 1, Width - Padding*2, Altezza + 1);
+            buffer.DrawLine(pennaChiara, Padding, Altezza + 2, Width - Padding * 2, Altezza + 2);
             
             buffer.DrawString(Program.Testo["Versione"] + " 1.5",
-                    new Font("Tahoma", 11, FontStyle.Italic), Program.BrushMenu1,
+                    fontVersione, Program.BrushMenu1,
                     new RectangleF(0, Altezza + 3, Width, Altezza/2),
                     Program.CentraStringa);
             
             // The second subtitle line starts 5 px above the half-height mark so it sits close to
             // the version line.
             buffer.DrawString("20/01/2009",
-                    new Font("Tahoma", 10, FontStyle.Italic), Program.BrushMenu1,
+                    fontData, Program.BrushMenu1,
                     new RectangleF(0, Altezza + Altezza/2-5, Width, Altezza/2),
                     Program.CentraStringa);
-
-            Font fontInfo1 = new Font("Tahoma", 10, FontStyle.Bold);         
-            Font fontInfo2 = new Font("Tahoma", 10, FontStyle.Regular);
-            Font fontInfo3 = new Font("Tahoma", 8, FontStyle.Bold);
-            Font fontInfo4 = new Font("Tahoma", 8, FontStyle.Regular);
 
             // Rows start below the header block; with Altezza 100 the first row is at y 190.
             int offset = Altezza * 2 - 10;
@@ -131,8 +140,8 @@ namespace MyStopWatch
             // The extra 4 px leave room for a separator, then 7 px more clear it before the next
             // row.
             offset += Padding * 2 + 4;
-            buffer.DrawLine(new Pen(Color.Gray), Padding, offset + 1, Width - Padding - Padding, offset + 1);
-            buffer.DrawLine(new Pen(Color.Gainsboro), Padding, offset + 2, Width - Padding - Padding, offset + 2);
+            buffer.DrawLine(pennaGrigia, Padding, offset + 1, Width - Padding - Padding, offset + 1);
+            buffer.DrawLine(pennaChiara, Padding, offset + 2, Width - Padding - Padding, offset + 2);
             offset += 7;
             
             buffer.DrawString(Program.Testo["Interfaccia"], fontInfo1,
@@ -162,8 +171,8 @@ namespace MyStopWatch
                 new RectangleF(Padding, offset, Width - Padding - Padding, Padding * 2), Program.Destra);
 
             offset += Padding * 2 + 4;
-            buffer.DrawLine(new Pen(Color.Gray), Padding, offset + 1, Width - Padding - Padding, offset + 1);
-            buffer.DrawLine(new Pen(Color.Gainsboro), Padding, offset + 2, Width - Padding - Padding, offset + 2);
+            buffer.DrawLine(pennaGrigia, Padding, offset + 1, Width - Padding - Padding, offset + 1);
+            buffer.DrawLine(pennaChiara, Padding, offset + 2, Width - Padding - Padding, offset + 2);
             offset += 7;
             
             buffer.DrawString(Program.Testo["Lingua"], fontInfo1,

@@ -99,8 +99,9 @@ namespace MyStopWatch
                 // y 300 to 399.
                 if (Timers[i].Allarme)
                 {
-                    buffer.FillRectangle(new SolidBrush(Color.Red),
-                        new Rectangle(0, i * AltezzaTimer, Width, AltezzaTimer));
+                    using (SolidBrush rosso = new SolidBrush(Color.Red))
+                        buffer.FillRectangle(rosso,
+                            new Rectangle(0, i * AltezzaTimer, Width, AltezzaTimer));
                 }
                 if (Timers[i].Attivo)
                 {

@@ -147,7 +147,11 @@ namespace MyStopWatch
         protected override void OnResize(EventArgs e)
         {
             // The back buffer must match the control size. OnPaint draws into it and assumes it
-            // already exists.
+            // already exists. The previous buffer is released before a new one replaces it.
+            if (this.buffer != null)
+                this.buffer.Dispose();
+            if (this.bufferI != null)
+                this.bufferI.Dispose();
             this.bufferI = new Bitmap(this.Width, this.Height);
             this.buffer = Graphics.FromImage(this.bufferI);
         }
@@ -176,6 +180,7 @@ namespace MyStopWatch
             buffer.DrawString(Program.Testo["Minimizza"], f1, Program.BrushMenu1, new RectangleF(Padding, Altezza*3, this.Width - Padding - Padding, Altezza), Program.Sinistra);
 
             buffer.DrawString(Program.Testo["Esci"], f1, Program.BrushMenu1, new RectangleF(Padding, Altezza*4, this.Width - Padding - Padding, Altezza), Program.Sinistra);
+            f1.Dispose();
             
             e.Graphics.DrawImage(bufferI, 0, 0);
         }

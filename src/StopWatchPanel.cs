@@ -113,6 +113,11 @@ namespace MyStopWatch
 
         protected override void OnResize(EventArgs e)
         {
+            // The previous buffer is released before a new one replaces it.
+            if (buffer != null)
+                buffer.Dispose();
+            if (bufferI != null)
+                bufferI.Dispose();
             bufferI = new Bitmap(Width, Height);
             buffer = Graphics.FromImage(bufferI);
         }
@@ -367,7 +372,9 @@ namespace MyStopWatch
 
         private void Lap()
         {
-            // A lap stores the total elapsed time, not the time since the previous lap.
+            // A lap stores the total elapsed time at the press, not the time since the previous
+            // lap.
+            CurrentTime = TimeSpan.FromMilliseconds(Environment.TickCount - start);
             Program.Laps.Add(CurrentTime.Add(PauseTime));
             // Once the list overflows it scrolls by one so the newest lap stays in view.
             if (Program.Laps.Count > numlap)
@@ -394,12 +401,14 @@ namespace MyStopWatch
         #endregion
 
         /// <summary>
-        /// Adds the run just ended into PauseTime so a later Start carries on from the total.
+        /// Adds the run just ended, measured at the press, into PauseTime so a later Start carries
+        /// on from the total. CurrentTime then goes back to zero, so the run is not counted twice.
         /// </summary>
         public void Stop()
         {
             // Program.Suspend runs only while timing.
             Program.Suspend.Enabled = false;
+            CurrentTime = TimeSpan.FromMilliseconds(Environment.TickCount - start);
             if (PauseTime.TotalSeconds > 0)
             {
                 PauseTime += CurrentTime;
@@ -408,6 +417,7 @@ namespace MyStopWatch
             {
                 PauseTime = CurrentTime;
             }
+            CurrentTime = TimeSpan.FromSeconds(0);
             Timer.Enabled = false;
         }
         private void Start()

@@ -51,6 +51,10 @@ namespace MyStopWatch
         static extern UInt32 SndPlayAsync(
         IntPtr hSound,
         UInt32 dwFlags);
+
+        [DllImport("aygshell.dll")]
+        static extern UInt32 SndClose(
+        IntPtr hSound);
         #endregion
 
         public void ImpostaImmagini(string dir)
@@ -151,6 +155,8 @@ namespace MyStopWatch
                         Vibrate.PlaySync(Program.pattern);
                         break;
                     default:
+                        // The handle of the previous alarm is closed before a new one replaces it.
+                        if (mySound != IntPtr.Zero) SndClose(mySound);
                         SndOpen(Program.Alarm, ref mySound);
                         SndPlayAsync(mySound, 0);
                         break;
@@ -287,6 +293,9 @@ namespace MyStopWatch
             {
                 t.Enabled = true;
                 t.Interval = 200;
+                // Only a press on a box below chooses a unit to repeat; any other press repeats
+                // nothing.
+                sel = 0;
                 DaContare = TimeSpan.FromSeconds(secondi + ore * 3600 + minuti * 60);
 
                 // A press above the vertical middle of the boxes increments, and a press below it
@@ -337,8 +346,8 @@ namespace MyStopWatch
                 }
                 else
                 {
-                    // Start returns without running when the total is zero, yet it has already
-                    // enabled Suspend.
+                    // Start returns without running, and leaves Suspend off, when the total is
+                    // zero.
                     Start();
                     var f = Program.feddback;
                     Vibrate.PlaySync(f);
@@ -355,10 +364,10 @@ namespace MyStopWatch
 
         private void Start()
         {
-            Program.Suspend.Enabled = true;
             double totalSecond = secondi + (minuti * 60) + (ore * 3600);
             if (totalSecond > 0)
             {
+                Program.Suspend.Enabled = true;
                 start = Environment.TickCount;
                 DaContare = TimeSpan.FromSeconds(totalSecond);
                 timer.Enabled = true;

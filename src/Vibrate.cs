@@ -35,8 +35,8 @@ namespace MyStopWatch
             // here.
             ledSettingsInfoInternal.LedNum = 1;
             ledSettingsInfoInternal.OffOnBlink = state ? 1 : 0;
-            const int NLED_SUPPORTS_INFO_ID = 1;
-            NLedSetDevice(NLED_SUPPORTS_INFO_ID, ref ledSettingsInfoInternal);
+            const int NLED_SETTINGS_INFO_ID = 2;
+            NLedSetDevice(NLED_SETTINGS_INFO_ID, ref ledSettingsInfoInternal);
         }
 
         /// <summary>

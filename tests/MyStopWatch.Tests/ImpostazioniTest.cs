@@ -188,7 +188,7 @@ namespace MyStopWatch.Tests
             DateTime inizio = DateTime.Now;
             string registro = Registra(() => Premi(avvia));
             Assert.True((DateTime.Now - inizio).TotalMilliseconds >= 150);
-            Assert.Contains("NLedSetDevice(1, led 1 on)" + "\n" + "NLedSetDevice(1, led 1 off)", registro);
+            Assert.Contains("NLedSetDevice(2, led 1 on)" + "\n" + "NLedSetDevice(2, led 1 off)", registro);
 
             Premi(Campo<PictureBoxEx>(f, "s1"));
             Assert.DoesNotContain("NLedSetDevice", Registra(() => Premi(avvia)));
