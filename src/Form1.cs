@@ -1263,9 +1263,9 @@ namespace MyStopWatch
                 this.T1.ForeColor = this.T2.ForeColor = this.T3.ForeColor = this.T4.ForeColor = this.T5.ForeColor = this.T6.ForeColor = this.Testo1.ForeColor = this.Testo2.ForeColor = this.Testo3.ForeColor = this.Testo4.ForeColor = this.Testo5.ForeColor = this.Testo6.ForeColor = this.ColoreScritte.Color;
                 this.T1.BackColor = this.T2.BackColor = this.T3.BackColor = this.T4.BackColor = this.T5.BackColor = this.T6.BackColor = this.Testo1.BackColor = this.Testo2.BackColor = this.Testo3.BackColor = this.Testo4.BackColor = this.Testo5.BackColor = this.Testo6.BackColor = this.ColoreSfondo;
             }
-            catch (Exception ef35s)
+            catch (Exception errore)
             {
-                MessaggioErrore("Error 0x0003" + Environment.NewLine + "Color Error" + Environment.NewLine + ef35s.Message);
+                MessaggioErrore("Error 0x0003" + Environment.NewLine + "Color Error" + Environment.NewLine + errore.Message);
             }
 
             // Carico Le Cartelle
@@ -1392,10 +1392,10 @@ namespace MyStopWatch
                         temp.Dispose();
                     }
                 }
-                catch (Exception ef33s)
+                catch (Exception errore)
                 {
                     // Skin errors are reported and startup continues without the remaining images.
-                    MessaggioErrore("Error 0x0002" + Environment.NewLine + "Skin Loading Error" + Environment.NewLine + ef33s.Message);
+                    MessaggioErrore("Error 0x0002" + Environment.NewLine + "Skin Loading Error" + Environment.NewLine + errore.Message);
                 }
             }
             else
@@ -1426,10 +1426,10 @@ namespace MyStopWatch
                     this.ElencoAllarmiDisponibili[i + 1] = Path.GetFileNameWithoutExtension(a[i]);
                 }
             }
-            catch (Exception n3298)
+            catch (Exception errore)
             {
                 // On failure ElencoAllarmiDisponibili stays null.
-                MessaggioErrore("Error 0x0004" + Environment.NewLine + "Alarm Error" + Environment.NewLine + n3298.Message);
+                MessaggioErrore("Error 0x0004" + Environment.NewLine + "Alarm Error" + Environment.NewLine + errore.Message);
             }
         }
 
@@ -1446,9 +1446,9 @@ namespace MyStopWatch
                     this.ElencoLingueDisponibili[i] = Path.GetFileNameWithoutExtension(this.ElencoLingueDisponibili[i]);
                 }
             }
-            catch (Exception n3298)
+            catch (Exception errore)
             {
-                MessaggioErrore("Error 0x0005" + Environment.NewLine + "Language Error" + Environment.NewLine + n3298.Message);
+                MessaggioErrore("Error 0x0005" + Environment.NewLine + "Language Error" + Environment.NewLine + errore.Message);
             }
         }
 
