@@ -221,7 +221,7 @@ namespace MyStopWatch
         /// TickCount of the last countdown tick, or of the tap that started the stopped ticker.
         /// TimerSec_Tick subtracts the time since this value.
         /// </summary>
-        private int TempoDiInizio2;
+        private int TempoDiInizioTimers;
 
         /// <summary>
         /// Holds 6 slots on 400 or 800 px tall screens and 5 otherwise. Slot i is drawn by control
@@ -800,7 +800,7 @@ namespace MyStopWatch
             this.BarraInf.Location = new System.Drawing.Point(0, 280);
             this.BarraInf.Name = "BarraInf";
             this.BarraInf.Size = new System.Drawing.Size(240, 40);
-            this.BarraInf.MouseMove += new System.Windows.Forms.MouseEventHandler(this.PulsantiBarra_MouseDown);
+            this.BarraInf.MouseMove += new System.Windows.Forms.MouseEventHandler(this.PulsantiBarra_MouseMove);
             this.BarraInf.MouseDown += new System.Windows.Forms.MouseEventHandler(this.BarraInf_MouseDown);
             //
             // topBar
@@ -968,12 +968,12 @@ namespace MyStopWatch
             try
             {
                 tr = new StreamReader(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "extra.ini"));
-                string temp = tr.ReadLine();
-                while (temp != null)
+                string riga = tr.ReadLine();
+                while (riga != null)
                 {
                     // A line without '=' splits into one part. A matching key then throws on
                     // col[1], which falls into the catch.
-                    string[] col = temp.Split('=');
+                    string[] col = riga.Split('=');
                     switch (col[0])
                     {
                         case "vibration":
@@ -989,7 +989,7 @@ namespace MyStopWatch
                             this.T_ScorrimentoY.Interval = Convert.ToInt32(col[1]);
                             break;
                     }
-                    temp = tr.ReadLine();
+                    riga = tr.ReadLine();
                 }
                 tr.Close();
             }
@@ -1106,16 +1106,16 @@ namespace MyStopWatch
                 this.SommaTempiSplit = br.ReadBoolean();
                 this.UsaAnimazioni = br.ReadBoolean();
 
-                string tempo1;
+                string nome;
 
                 // If the saved name is not found, allarmeSelezionato keeps its current value.
                 if (br.ReadBoolean() == true)
                 {
-                    tempo1 = br.ReadString();
+                    nome = br.ReadString();
 
                     for (byte i = 0; i < this.ElencoAllarmiDisponibili.Length; i++)
                     {
-                        if (this.ElencoAllarmiDisponibili[i] == tempo1)
+                        if (this.ElencoAllarmiDisponibili[i] == nome)
                         {
                             this.allarmeSelezionato = i;
                             i = (byte)this.ElencoAllarmiDisponibili.Length;
@@ -1128,11 +1128,11 @@ namespace MyStopWatch
                 }
 
                 // An unknown language name leaves linguaSelezionata unchanged.
-                tempo1 = br.ReadString();
+                nome = br.ReadString();
 
                 for (byte i = 0; i < this.ElencoLingueDisponibili.Length; i++)
                 {
-                    if (this.ElencoLingueDisponibili[i] == tempo1)
+                    if (this.ElencoLingueDisponibili[i] == nome)
                     {
                         this.linguaSelezionata = i;
                         i = (byte)this.ElencoLingueDisponibili.Length;
@@ -1220,10 +1220,10 @@ namespace MyStopWatch
             try
             {
                 TextReader tr = new StreamReader(TempPercorso + "color.ini");
-                string temp = tr.ReadLine();
-                while (temp != null)
+                string riga = tr.ReadLine();
+                while (riga != null)
                 {
-                    string[] col = temp.Split('=');
+                    string[] col = riga.Split('=');
                     switch (col[0])
                     {
                         case "Background":
@@ -1251,7 +1251,7 @@ namespace MyStopWatch
                             this.Testo4.Text = col[1];
                             break;
                     }
-                    temp = tr.ReadLine();
+                    riga = tr.ReadLine();
                 }
                 tr.Close();
 
@@ -1319,38 +1319,38 @@ namespace MyStopWatch
                     this.s6.Image = new Bitmap(TempPercorso + "s.png");
                     this.s4.Image = new Bitmap(TempPercorso + "s.png");
 
-                    Bitmap temp = new Bitmap(TempPercorso + "si0.png");
+                    Bitmap icona = new Bitmap(TempPercorso + "si0.png");
                     // Centres the icon vertically and uses the same offset horizontally. Example:
                     // a 36 px row with a 24 px icon gives 6.
-                    byte temp2 = (byte)((this.s0.Height - temp.Height) / 2);
+                    byte margine = (byte)((this.s0.Height - icona.Height) / 2);
 
                     Graphics grx = Graphics.FromImage(s0.Image);
-                    grx.DrawImage(temp, temp2, temp2);
+                    grx.DrawImage(icona, margine, margine);
 
                     grx = Graphics.FromImage(s1.Image);
-                    grx.DrawImage(new Bitmap(TempPercorso + "si1.png"), temp2, temp2);
+                    grx.DrawImage(new Bitmap(TempPercorso + "si1.png"), margine, margine);
 
                     grx = Graphics.FromImage(s2.Image);
-                    grx.DrawImage(new Bitmap(TempPercorso + "si2.png"), temp2, temp2);
+                    grx.DrawImage(new Bitmap(TempPercorso + "si2.png"), margine, margine);
 
                     grx = Graphics.FromImage(s3.Image);
-                    grx.DrawImage(new Bitmap(TempPercorso + "si3.png"), temp2, temp2);
+                    grx.DrawImage(new Bitmap(TempPercorso + "si3.png"), margine, margine);
 
                     grx = Graphics.FromImage(s4.Image);
-                    grx.DrawImage(new Bitmap(TempPercorso + "si4.png"), temp2, temp2);
+                    grx.DrawImage(new Bitmap(TempPercorso + "si4.png"), margine, margine);
 
                     grx = Graphics.FromImage(s5.Image);
-                    grx.DrawImage(new Bitmap(TempPercorso + "si5.png"), temp2, temp2);
+                    grx.DrawImage(new Bitmap(TempPercorso + "si5.png"), margine, margine);
 
                     grx = Graphics.FromImage(s6.Image);
-                    grx.DrawImage(new Bitmap(TempPercorso + "si6.png"), temp2, temp2);
+                    grx.DrawImage(new Bitmap(TempPercorso + "si6.png"), margine, margine);
 
                     this.IconaCYVERA.Image = MyStopWatch.Properties.Resources.logo;
 
                     // SpaziaturaIconeTimer
-                    temp = new Bitmap(TempPercorso + "ti0.png");
+                    icona = new Bitmap(TempPercorso + "ti0.png");
                     // The same centring rule as above, using the timer row height.
-                    this.SpaziaturaIconeTimer = (byte)((this.nt0.Height - temp.Height) / 2);
+                    this.SpaziaturaIconeTimer = (byte)((this.nt0.Height - icona.Height) / 2);
 
                     // Vado A Guardare Quanti Ne Devo Disegnare
                     if (this.Timers.Length == 6)
@@ -1364,16 +1364,16 @@ namespace MyStopWatch
                         // the icons drawn into it here show on all rows. Per-row state icons are
                         // drawn later in DisegnaTimers.
                         grx = Graphics.FromImage(this.nt0.Image);
-                        grx.DrawImage(temp, this.SpaziaturaIconeTimer, this.SpaziaturaIconeTimer);
+                        grx.DrawImage(icona, this.SpaziaturaIconeTimer, this.SpaziaturaIconeTimer);
 
                         // Icona A Destra
-                        grx.DrawImage(new Bitmap(TempPercorso + "ti2.png"), this.nt0.Width - this.SpaziaturaIconeTimer - temp.Width, this.SpaziaturaIconeTimer);
+                        grx.DrawImage(new Bitmap(TempPercorso + "ti2.png"), this.nt0.Width - this.SpaziaturaIconeTimer - icona.Width, this.SpaziaturaIconeTimer);
                         // Only the Graphics used for nt0.Image is disposed here.
                         grx.Dispose();
 
                         // ti0 is only needed to draw it into the shared row image and to measure
                         // it.
-                        temp.Dispose();
+                        icona.Dispose();
                     }
                     else
                     {
@@ -1383,13 +1383,13 @@ namespace MyStopWatch
                         this.nt0.Image = this.nt1.Image = this.nt2.Image = this.nt3.Image = this.nt4.Image = this.nt5.Image = new Bitmap(TempPercorso + "nt.png");
 
                         grx = Graphics.FromImage(this.nt0.Image);
-                        grx.DrawImage(temp, this.SpaziaturaIconeTimer, this.SpaziaturaIconeTimer);
+                        grx.DrawImage(icona, this.SpaziaturaIconeTimer, this.SpaziaturaIconeTimer);
 
                         // Icona A Destra
-                        grx.DrawImage(new Bitmap(TempPercorso + "ti2.png"), this.nt0.Width - this.SpaziaturaIconeTimer - temp.Width, this.SpaziaturaIconeTimer);
+                        grx.DrawImage(new Bitmap(TempPercorso + "ti2.png"), this.nt0.Width - this.SpaziaturaIconeTimer - icona.Width, this.SpaziaturaIconeTimer);
                         grx.Dispose();
 
-                        temp.Dispose();
+                        icona.Dispose();
                     }
                 }
                 catch (Exception errore)
@@ -1462,22 +1462,22 @@ namespace MyStopWatch
         {
             StreamReader sr = new StreamReader(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Lang", this.ElencoLingueDisponibili[l] + ".lng"));
 
-            string temp = sr.ReadLine();
+            string riga = sr.ReadLine();
 
-            while (temp != null)
+            while (riga != null)
             {
-                string[] temp2 = temp.Split('=');
+                string[] parti = riga.Split('=');
 
-                if (DizionarioPerLaLingua.ContainsKey(Convert.ToByte(temp2[0])) == true)
+                if (DizionarioPerLaLingua.ContainsKey(Convert.ToByte(parti[0])) == true)
                 {
-                    DizionarioPerLaLingua[Convert.ToByte(temp2[0])] = temp2[1];
+                    DizionarioPerLaLingua[Convert.ToByte(parti[0])] = parti[1];
                 }
                 else
                 {
 
-                    this.DizionarioPerLaLingua.Add(Convert.ToByte(temp2[0]), temp2[1]);
+                    this.DizionarioPerLaLingua.Add(Convert.ToByte(parti[0]), parti[1]);
                 }
-                temp = sr.ReadLine();
+                riga = sr.ReadLine();
             }
             sr.Close();
 
@@ -1506,24 +1506,24 @@ namespace MyStopWatch
             // The 1x1 bitmap only provides a Graphics for measuring.
             using (Graphics grx = Graphics.FromImage(new Bitmap(1, 1)))
             {
-                SizeF temp = grx.MeasureString("00:00:00.000", this.FontLap);
+                SizeF dimensione = grx.MeasureString("00:00:00.000", this.FontLap);
 
-                this.ElencoGiriAltezzaElemento = (byte)temp.Height;
+                this.ElencoGiriAltezzaElemento = (byte)dimensione.Height;
                 // X of the lap time column, so the widest time ends 10 px before the right edge.
-                this.ElencoGiriLarghezzaTempo = (short)(this.BoxElencoGiri.Width - temp.Width - 10);
+                this.ElencoGiriLarghezzaTempo = (short)(this.BoxElencoGiri.Width - dimensione.Width - 10);
                 this.ElencoGiriNumeroMassimoElementi = (short)(this.BoxElencoGiri.Height / this.ElencoGiriAltezzaElemento);
                 // Spreads the leftover height evenly over the rows so they fill the box. Example:
                 // box 89 high, text 19 high gives 4 rows; (89 - 76) / 4 = 3, so each row becomes
                 // 22 px.
                 this.ElencoGiriAltezzaElemento += (byte)((this.BoxElencoGiri.Height - this.ElencoGiriAltezzaElemento * this.ElencoGiriNumeroMassimoElementi) / ElencoGiriNumeroMassimoElementi);
 
-                temp = grx.MeasureString("Timer 1: 00.00.00", this.FontOpzioni2);
-                this.TimerAltezzaTitolo = (byte)temp.Height;
+                dimensione = grx.MeasureString("Timer 1: 00.00.00", this.FontOpzioni2);
+                this.TimerAltezzaTitolo = (byte)dimensione.Height;
 
-                temp = grx.MeasureString("00.00.00", this.FontTopBar);
+                dimensione = grx.MeasureString("00.00.00", this.FontTopBar);
                 // The row height left after title and time is split into three equal gaps: above,
                 // between and below. Example: 51 px row, 14 px title, 25 px time gives 4.
-                this.TimerSpacer = (byte)((this.nt0.Height - this.TimerAltezzaTitolo - temp.Height) / 3);
+                this.TimerSpacer = (byte)((this.nt0.Height - this.TimerAltezzaTitolo - dimensione.Height) / 3);
             }
         }
         #endregion
@@ -1603,19 +1603,19 @@ namespace MyStopWatch
                     // Split mode rebuilds the new lap as total minus every earlier lap, parsed
                     // back from the stored strings. Example: total 00:01:30.000 with laps
                     // 00:00:40.000 and 00:00:30.000 gives 00:00:20.000.
-                    TimeSpan temp = this.TempoAttuale + this.TempoPausa;
+                    TimeSpan giro = this.TempoAttuale + this.TempoPausa;
 
                     for (int i = 0; i < ElencoGiri.Count; i++)
                     {
-                        temp = temp.Subtract(TimeSpan.Parse(ElencoGiri[i]));
+                        giro = giro.Subtract(TimeSpan.Parse(ElencoGiri[i]));
                     }
 
                     // A zero or negative lap is not added. This happens when the total has not
                     // moved since the last split, because TempoAttuale only changes on an 80 ms
                     // tick.
-                    if (temp.TotalMilliseconds > 0)
+                    if (giro.TotalMilliseconds > 0)
                     {
-                        this.ElencoGiri.Add(FormatTimeSpan(temp));
+                        this.ElencoGiri.Add(FormatTimeSpan(giro));
                         this.BoxElencoGiri.Invalidate();
                     }
                 }
@@ -1690,9 +1690,9 @@ namespace MyStopWatch
 
         #region BarreInferiori
 
-        private void PulsantiBarra_MouseDown(object sender, MouseEventArgs e)
+        private void PulsantiBarra_MouseMove(object sender, MouseEventArgs e)
         {
-            byte Temp = this.Pagina;
+            byte PaginaPrecedente = this.Pagina;
             // Wired to MouseMove, so dragging across the bar changes page as the finger moves.
             // Example: x = 130 on a 240 px bar gives zone 2.
             this.Pagina = (byte)(e.X / this.LarghezzaPulsantePagina);
@@ -1705,7 +1705,7 @@ namespace MyStopWatch
             }
 
             // Se ho cambiato pagina
-            if (Temp != this.Pagina)
+            if (PaginaPrecedente != this.Pagina)
             {
                 // The title text depends on Pagina.
                 this.topBar.Invalidate();
@@ -1813,21 +1813,21 @@ namespace MyStopWatch
 
         private void TimerSec_Tick(object sender, EventArgs e)
         {
-            bool temp = false;
+            bool timerInCorso = false;
 
             // Calcolo Il Tempo
-            TimeSpan temp2 = TimeSpan.FromMilliseconds(Environment.TickCount - this.TempoDiInizio2);
+            TimeSpan trascorso = TimeSpan.FromMilliseconds(Environment.TickCount - this.TempoDiInizioTimers);
             // Restart the reference at every tick so the next tick subtracts the real elapsed time
             // rather than a fixed second. For example, a tick that fires after 1030 ms takes 1.03
             // s off each running timer.
-            this.TempoDiInizio2 = Environment.TickCount;
+            this.TempoDiInizioTimers = Environment.TickCount;
 
             for (int i = 0; i < this.Timers.Length; i++)
             {
                 if (this.Timers[i].TimerAttivo == true)
                 {
-                    temp = true;
-                    this.Timers[i].Timer -= temp2;
+                    timerInCorso = true;
+                    this.Timers[i].Timer -= trascorso;
 
                     // Reaching zero or below ends the countdown once: TimerAttivo is cleared and
                     // AllarmeAttivo is set.
@@ -1893,7 +1893,7 @@ namespace MyStopWatch
 
             // Stops the one-second ticker when no timer is running. AzioneTimers turns it back on
             // when a timer starts.
-            if (temp == false)
+            if (timerInCorso == false)
             {
                 this.TimerSec.Enabled = false;
             }
@@ -2028,10 +2028,10 @@ namespace MyStopWatch
             {
                 // The thumb length is the visible share of the box height; the row height cancels
                 // out. Example: 4 visible rows, 10 laps, box 89 high gives 4*89/10 = 35 px.
-                short temp = (short)((this.ElencoGiriNumeroMassimoElementi * this.ElencoGiriAltezzaElemento * ((PictureBox)sender).Height) / (this.ElencoGiri.Count * this.ElencoGiriAltezzaElemento));
+                short lunghezzaCursore = (short)((this.ElencoGiriNumeroMassimoElementi * this.ElencoGiriAltezzaElemento * ((PictureBox)sender).Height) / (this.ElencoGiri.Count * this.ElencoGiriAltezzaElemento));
                 // Integer division gives the thumb step per shifted row. With the numbers above,
                 // 35/4 = 8 px, so a shift of 6 puts the thumb at y = 48.
-                e.Graphics.FillRectangle(this.ColoreScritte2, ((PictureBox)sender).Width - 5, temp / this.ElencoGiriNumeroMassimoElementi * this.ElencoGiriElementiInShift, 5, temp);
+                e.Graphics.FillRectangle(this.ColoreScritte2, ((PictureBox)sender).Width - 5, lunghezzaCursore / this.ElencoGiriNumeroMassimoElementi * this.ElencoGiriElementiInShift, 5, lunghezzaCursore);
             }
         }
 
@@ -2158,25 +2158,25 @@ namespace MyStopWatch
         {
             // The timer index comes from the control name suffix: "nt3" gives 3. Renaming an nt
             // control breaks the link to its Timers slot.
-            byte temp = Convert.ToByte(((PictureBox)sender).Name.Substring(2));
+            byte indice = Convert.ToByte(((PictureBox)sender).Name.Substring(2));
 
             // A running timer and a ringing timer get different left icons. An idle timer shows
             // only the icons baked into the row image.
-            if (this.Timers[temp].TimerAttivo == true)
+            if (this.Timers[indice].TimerAttivo == true)
             {
                 e.Graphics.DrawImage(IT1, this.SpaziaturaIconeTimer, this.SpaziaturaIconeTimer);
                 e.Graphics.DrawImage(IT4, (this.nt0.Width - SpaziaturaIconeTimer - IT1.Width), this.SpaziaturaIconeTimer);
             }
-            else if (this.Timers[temp].AllarmeAttivo == true)
+            else if (this.Timers[indice].AllarmeAttivo == true)
             {
                 e.Graphics.DrawImage(IT3, this.SpaziaturaIconeTimer, this.SpaziaturaIconeTimer);
                 e.Graphics.DrawImage(IT4, (this.nt0.Width - SpaziaturaIconeTimer - IT1.Width), this.SpaziaturaIconeTimer);
             }
 
             // Disegnami Il Titolo e Il Timer
-            e.Graphics.DrawString(DizionarioPerLaLingua[17] + " " + (temp + 1) + ": " + FormatTimerSpan(TimeSpan.FromSeconds(Timers[temp].TimerBase)), FontOpzioni2, ColoreScritte, this.nt0.Height, TimerSpacer);
+            e.Graphics.DrawString(DizionarioPerLaLingua[17] + " " + (indice + 1) + ": " + FormatTimerSpan(TimeSpan.FromSeconds(Timers[indice].TimerBase)), FontOpzioni2, ColoreScritte, this.nt0.Height, TimerSpacer);
             // Text starts at x = row height, which leaves the square on the left for the icon.
-            e.Graphics.DrawString(FormatTimerSpan(this.Timers[temp].Timer), this.FontTopBar, ColoreScritte, this.nt0.Height, TimerSpacer * 2 + TimerAltezzaTitolo);
+            e.Graphics.DrawString(FormatTimerSpan(this.Timers[indice].Timer), this.FontTopBar, ColoreScritte, this.nt0.Height, TimerSpacer * 2 + TimerAltezzaTitolo);
         }
 
         private void AzioneTimers(object sender, MouseEventArgs e)
@@ -2194,7 +2194,7 @@ namespace MyStopWatch
                     this.Timers[this.TimerSelezionatoPerImpostazioni].AllarmeAttivo = false;
 
                     // Vado A Vedere Se Posso Fermare La Canzone
-                    bool temp = false;
+                    bool allarmeInCorso = false;
 
                     // Vado A Leggere L'Array
                     for (int i = 0; i < this.Timers.Length; i++)
@@ -2203,13 +2203,13 @@ namespace MyStopWatch
                         if (this.Timers[i].AllarmeAttivo == true)
                         {
                             // Any other timer still ringing keeps the sound playing.
-                            temp = true;
+                            allarmeInCorso = true;
                         }
                     }
 
                     // The last ringing timer has been cleared, so the volume is restored and the
                     // looping sound stops.
-                    if (temp == false)
+                    if (allarmeInCorso == false)
                     {
                         // Riaumenta Il Volume
                         waveOutSetVolume(IntPtr.Zero, VolumeLivelloPrecedente);
@@ -2240,7 +2240,7 @@ namespace MyStopWatch
                         // timers lose no time.
                         if (this.TimerSec.Enabled == false)
                         {
-                            this.TempoDiInizio2 = Environment.TickCount;
+                            this.TempoDiInizioTimers = Environment.TickCount;
                         }
                         this.TimerSec.Enabled = true;
                     }
