@@ -1294,8 +1294,7 @@ namespace MyStopWatch
 
                     // One bitmap is shared by the three up/down controls, which only draw text
                     // over it.
-                    Image ud1ud2ud3 = new Bitmap(TempPercorso + "ud2.png");
-                    this.ud1.Image = this.ud2.Image = this.ud3.Image = ud1ud2ud3;
+                    this.ud1.Image = this.ud2.Image = this.ud3.Image = new Bitmap(TempPercorso + "ud2.png");
 
                     // Bottoni Inferiori e Superiori
                     this.BarraInf.Image = new Bitmap(TempPercorso + "b.png");
@@ -1720,7 +1719,7 @@ namespace MyStopWatch
                 }
                 else
                 {
-                    this.Scorrimento.Left = (short)(-(this.Pagina * Screen.PrimaryScreen.WorkingArea.Width));
+                    this.Scorrimento.Left = -(this.Pagina * Screen.PrimaryScreen.WorkingArea.Width);
                 }
             }
         }
@@ -1735,7 +1734,7 @@ namespace MyStopWatch
         {
             // One handler for both buttons. pulsante1 starts and stops; pulsante2 splits while
             // running and resets while stopped.
-            if (sender as PictureBox == this.pulsante1)
+            if (sender == this.pulsante1)
             {
                 // Both labels depend on Timer.Enabled, so both buttons are repainted.
                 this.pulsante1.Invalidate();
@@ -1785,7 +1784,7 @@ namespace MyStopWatch
         {
             // Both editor buttons share this handler. Only pulsantetimer1 stores the edited time,
             // as both remaining and base time; either one closes the editor.
-            if (sender as PictureBox == this.pulsantetimer1)
+            if (sender == this.pulsantetimer1)
             {
                 this.Timers[this.TimerSelezionatoPerImpostazioni].Timer = this.TempoFinestraImpostazioneTimer;
                 this.Timers[this.TimerSelezionatoPerImpostazioni].TimerBase = this.TempoFinestraImpostazioneTimer.TotalSeconds;
@@ -2371,14 +2370,11 @@ namespace MyStopWatch
                         outputStreamWriter.WriteLine(DizionarioPerLaLingua[24] + " " + this.ElencoGiri.Count);
                         outputStreamWriter.WriteLine("");
 
-                        string temp = "";
-
                         for (int i = 0; i < this.ElencoGiri.Count; i++)
                         {
                             // Each line is a two-digit number and the stored time, e.g. "01:
                             // 00:00:12.345".
-                            temp = (i + 1).ToString("00") + ": " + this.ElencoGiri[i];
-                            outputStreamWriter.WriteLine(temp);
+                            outputStreamWriter.WriteLine((i + 1).ToString("00") + ": " + this.ElencoGiri[i]);
                         }
 
                         outputStreamWriter.WriteLine("");
@@ -2450,8 +2446,7 @@ namespace MyStopWatch
         {
             e.Graphics.DrawString(DizionarioPerLaLingua[4], this.FontOpzioni1, ColoreScritte, this.RettangoloDimensioneImpostazioni, this.AllineamentoSinistra);
 
-            string temp = this.ElencoLingueDisponibili[this.linguaSelezionata];
-            e.Graphics.DrawString(temp + "  ", this.FontOpzioni2, ColoreScritte, this.RettangoloDimensioneImpostazioni, this.AllineamentoDestra);
+            e.Graphics.DrawString(this.ElencoLingueDisponibili[this.linguaSelezionata] + "  ", this.FontOpzioni2, ColoreScritte, this.RettangoloDimensioneImpostazioni, this.AllineamentoDestra);
 
         }
 
