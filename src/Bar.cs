@@ -41,10 +41,8 @@ namespace MyStopWatch
         }
         protected override void OnMouseDown(MouseEventArgs e)
         {
-            int[] t = new int[1];
             // A one-element pattern gives a single vibration of Program.feddback length.
-            t[0] = Program.feddback;
-            Vibrate.PlaySync(t);
+            Vibrate.PlaySync(Program.feddback);
             if (e.X < LarghezzaPagina)
             {
                 Pagina = 0;

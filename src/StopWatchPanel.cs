@@ -265,9 +265,7 @@ namespace MyStopWatch
             {
                 if (Program.rPuls1s.Contains(punto))
                 {
-                    int[] t = new int[1];
-                    t[0] = Program.feddback;
-                    Vibrate.PlaySync(t);
+                    Vibrate.PlaySync(Program.feddback);
                     sel = 1;
                     Invalidate();
                     Stop();
@@ -277,9 +275,7 @@ namespace MyStopWatch
                     sel = 2;
                     Invalidate(); 
                     Lap();
-                    int[] t = new int[1];
-                    t[0] = Program.feddback;
-                    Vibrate.PlaySync(t);
+                    Vibrate.PlaySync(Program.feddback);
                 }
                 else
                 {
@@ -293,17 +289,13 @@ namespace MyStopWatch
                     sel = 1;
                     Invalidate();
                     Start();
-                    int[] t = new int[1];
-                    t[0] = Program.feddback;
-                    Vibrate.PlaySync(t);
+                    Vibrate.PlaySync(Program.feddback);
                 }
                 else if (Program.rPuls2s.Contains(punto))
                 {
                     sel = 2;
                     Invalidate();
-                    int[] t = new int[1];
-                    t[0] = Program.feddback;
-                    Vibrate.PlaySync(t);
+                    Vibrate.PlaySync(Program.feddback);
                     Reset();
                 }
                 else
@@ -316,9 +308,7 @@ namespace MyStopWatch
                 // The list scrolls only when it holds more laps than fit.
                 if (Program.Laps.Count > numlap)
                 {
-                    int[] t = new int[1];
-                    t[0] = Program.feddback;
-                    Vibrate.PlaySync(t);
+                    Vibrate.PlaySync(Program.feddback);
                     this.t.Enabled = true;
                     // The upper half of the lap area scrolls up, the lower half down; holding
                     // keeps it going through t.

@@ -304,8 +304,7 @@ namespace MyStopWatch
 
                 if (Program.rBoxct.Contains(p))
                 {
-                    var f = Program.feddback;
-                    Vibrate.PlaySync(f);
+                    Vibrate.PlaySync(Program.feddback);
 
                     // The box area is split into three equal columns for hours, minutes and
                     // seconds.
@@ -340,8 +339,7 @@ namespace MyStopWatch
                 disegnaSelezione = true;
                 if (timer.Enabled)
                 {
-                    var f = Program.feddback;
-                    Vibrate.PlaySync(f);
+                    Vibrate.PlaySync(Program.feddback);
                     Stop();
                 }
                 else
@@ -349,8 +347,7 @@ namespace MyStopWatch
                     // Start returns without running, and leaves Suspend off, when the total is
                     // zero.
                     Start();
-                    var f = Program.feddback;
-                    Vibrate.PlaySync(f);
+                    Vibrate.PlaySync(Program.feddback);
                 }
             }
             Invalidate();
